@@ -1,0 +1,48 @@
+using System.Collections.Generic;
+using Microsoft.MediaCenter.UI;
+
+namespace mceTapiRexv2
+{
+    public class MainMenuItems : ModelItem
+    {
+        private List<MainMenuItem> menuItems = new List<MainMenuItem>();
+
+        /// <summary>
+        /// MainMenuItems constructor
+        /// </summary>
+        public MainMenuItems()
+        {
+
+        }
+
+        /// <summary>
+        /// Loads the main menu items.
+        /// </summary>
+        public void loadMainMenuItems()
+        {
+            // A new list is created rather than cleared, so lists returned by earlier reads keep
+            // their entries.
+            menuItems = new List<MainMenuItem>();
+            // Menu order follows insertion order.
+            menuItems.Add(new MainMenuItem("1497", new Image("resx://mceTapiRexv2/mceTapiRexv2.Resources/Phone"), "Calls"));
+            menuItems.Add(new MainMenuItem("459", new Image("resx://mceTapiRexv2/mceTapiRexv2.Resources/Contacts1"), "Contacts"));
+            menuItems.Add(new MainMenuItem("1021", new Image("resx://mceTapiRexv2/mceTapiRexv2.Resources/Settings1"), "Settings"));
+            menuItems.Add(new MainMenuItem("1009", new Image("resx://mceTapiRexv2/mceTapiRexv2.Resources/galvira"), "About"));
+        }
+        
+        /// <summary>
+        /// Gets or sets the menu items.
+        /// </summary>
+        /// <value>The menu item list.</value>
+        public List<MainMenuItem> MenuItems
+        {
+            get { 
+                // Every read rebuilds the list, so a value assigned through the setter is replaced
+                // before it is returned.
+                loadMainMenuItems();
+                return menuItems; 
+            }
+            set { menuItems = value; }
+        }
+    }
+}
