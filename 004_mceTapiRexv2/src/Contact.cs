@@ -1,5 +1,4 @@
     using System.Collections.Generic;
-    using Microsoft.Office.Interop.Outlook;
     using Microsoft.MediaCenter.UI;
 using SKYPE4COMLib;
 
@@ -30,7 +29,7 @@ namespace mceTapiRexv2
         ///<summary>creates a contact by an outlook contact</summary>
         ///<returns>a contact created by an outlook contact</returns>
         ///<changed date="18.06.2011">23:23:36</changed>
-        public Contact(ContactItem oContact, Image picture) 
+        public Contact(Redemption.RDOContactItem oContact, Image picture) 
         {
             //Firstname
             if (oContact.FirstName != "" || oContact.LastName!="")
@@ -86,7 +85,7 @@ namespace mceTapiRexv2
         ///<summary>creates a contact with an image for the mce</summary>
         ///<returns>the contact with an image for the mce</returns>
         ///<changed date="18.06.2011">23:23:05</changed>
-        public Contact(System.Data.OleDb.OleDbDataReader dr, Image picture)
+        public Contact(System.Data.DataRow dr, Image picture)
         {
             //Firstname
             strFirstName = dr["FirstName"].ToString();
@@ -121,7 +120,7 @@ namespace mceTapiRexv2
         ///<summary>creates a contact</summary>
         ///<returns>the contact</returns>
         ///<changed date="18.06.2011">23:22:55</changed>
-        public Contact(System.Data.OleDb.OleDbDataReader dr)
+        public Contact(System.Data.DataRow dr)
         {
             //Firstname
             strFirstName = dr["FirstName"].ToString();
@@ -149,7 +148,7 @@ namespace mceTapiRexv2
             addProperty(1627, dr["Voip"].ToString());
             //Picture
 
-            imgPicture = mceTapiRexv2.getPicture(dr.GetValue(0).ToString());
+            imgPicture = mceTapiRexv2.getPicture(dr[0].ToString());
         }
 
         ///<summary>creates a contact by a skype contact</summary>

@@ -1,6 +1,5 @@
 using Microsoft.MediaCenter.UI;
 using mceTapiRexv2.Utils;
-using mceTapiRexv2.controls;
 
 
 namespace mceTapiRexv2

@@ -28,6 +28,7 @@ namespace mceTapiRexv2
             menuItems.Add(new MainMenuItem("459", new Image("resx://mceTapiRexv2/mceTapiRexv2.Resources/Contacts1"), "Contacts"));
             menuItems.Add(new MainMenuItem("1021", new Image("resx://mceTapiRexv2/mceTapiRexv2.Resources/Settings1"), "Settings"));
             menuItems.Add(new MainMenuItem("1009", new Image("resx://mceTapiRexv2/mceTapiRexv2.Resources/galvira"), "About"));
+            menuItems.Add(new MainMenuItem("1624", new Image("resx://mceTapiRexv2/mceTapiRexv2.Resources/Search1"), "Search"));
         }
         
         /// <summary>

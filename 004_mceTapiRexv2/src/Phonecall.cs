@@ -9,7 +9,7 @@ namespace mceTapiRexv2
     //<summary>
     //Represents Phonecall
     //</summary>
-    public class Phonecall
+    public partial class Phonecall
     {
 
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data.OleDb;
 using System.Windows.Forms;
 
-using Microsoft.Office.Interop.Outlook;
 using Microsoft.MediaCenter.UI;
 
 namespace mceTapiRexv2

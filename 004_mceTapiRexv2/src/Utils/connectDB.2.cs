@@ -5,30 +5,9 @@ using Microsoft.Win32;
 
 namespace mceTapiRexv2.Utils
 {
-    public class connectDB
+    public partial class connectDB
     {
-        public OleDbConnection con;
         DataSet ds;
-        public connectDB()
-        {
-
-            // When the key or InstallDir value is missing, con stays null and every later
-            // DataBaseCall throws.
-            Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"Software\Galvira\TapiRex");
-
-            String strInstallationFolder = key == null ? null : key.GetValue("InstallDir") as string;
-            if (strInstallationFolder != null)
-            {
-
-                con = new OleDbConnection(
-                @"Provider=Microsoft.Jet.OLEDB.4.0;
-             Data Source=" + strInstallationFolder + "data.mdb"
-                );
-
-                ds = new DataSet();
-            }
-
-        }
 
         public OleDbDataReader DataBaseCall(String query)
         {

@@ -6,7 +6,7 @@ using Microsoft.Win32;
 
 namespace mceTapiRexv2.Utils
 {
-    public class connectDB
+    public partial class connectDB
     {
         public OleDbConnection con;
         string strConnection;
@@ -23,7 +23,7 @@ namespace mceTapiRexv2.Utils
             if (strSource != null)
             {
                 strConnection = "Provider=Microsoft.Jet.OLEDB.4.0; Data Source=" + strSource + "data.mdb";
-                Connect();
+                con = new OleDbConnection(strConnection);
             }
 
         }

@@ -1,0 +1,47 @@
+using System.Collections.Generic;
+using Microsoft.MediaCenter;
+using Xunit;
+
+namespace mceTapiRexv2.Tests
+{
+    /// <summary>Job 12: dialogs and navigation helpers of the application that Plugin made.</summary>
+    public class NavigationTests
+    {
+        const string Pages = "Page: resx://mceTapiRexv2/mceTapiRexv2.Resources/";
+
+        [Fact]
+        public void HelpersNavigateAndShowDialogsThroughMediaCenter()
+        {
+            Application app = Install.Launched();
+            string output = Install.Output(() =>
+            {
+                app.GoToPage("Calls");
+                app.GoToPage("Contacts", "ContactDetails", "Contact", "c1");
+                app.GoBack();
+                app.MessageBox("Anna Berger", "TapiRex");
+                app.showMessageBox("Title", "Text");
+                app.GoToUrl("http://localhost/");
+            });
+            Assert.Equal(
+                Pages + "Calls\n" +
+                Pages + "Contacts#ContactDetails {Contact=c1}\n" +
+                Pages + "Calls\n" +
+                "Dialog: [TapiRex] Anna Berger (Ok, 5s)\n" +
+                "Dialog: [Title] Text (Ok, 40s)\n" +
+                "NavigateToPage: ExtensibilityUrl http://localhost/\n", output);
+        }
+
+        [Fact]
+        public void BlankParameterAddsNoFragmentAndInstancesWithoutHostRouteThroughCurrent()
+        {
+            Install.Launched();
+            Application unhosted = new Application();
+            string output = Install.Output(() =>
+            {
+                unhosted.GoToPage("Settings", " ", "Application", "a");
+                unhosted.MessageBox("not shown", "none");
+            });
+            Assert.Equal(Pages + "Settings {Application=a}\n", output);
+        }
+    }
+}
