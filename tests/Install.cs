@@ -63,6 +63,25 @@ namespace mceTapiRexv2.Tests
             }
         }
 
+        /// <summary>Chooses the primary source ("1" database, "2" Outlook) for the application and the
+        /// instances the add-in's classes keep, which read it once.</summary>
+        public static void UseDataSource(string dataSource, string disableOutlook = "0")
+        {
+            SetOption("DataSource", dataSource);
+            SetOption("DisableOutlook", disableOutlook);
+            List<Application> apps = new List<Application> { Launched() };
+            foreach (Type type in typeof(Application).Assembly.GetTypes())
+                foreach (System.Reflection.FieldInfo field in type.GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic))
+                    if (field.FieldType == typeof(Application) && field.GetValue(null) != null) apps.Add((Application)field.GetValue(null));
+            foreach (Application app in apps) app.primarySource = app.ignoreOutlook = null;
+        }
+
+        /// <summary>Empties TapiRex's tables.</summary>
+        public static void ClearData()
+        {
+            Sql("data.mdb", "DELETE FROM Calls; DELETE FROM Contacts; DELETE FROM Options;");
+        }
+
         /// <summary>The add-in, launched once in this process by the host stand-in; Application.Current is its application.</summary>
         public static Application Launched()
         {

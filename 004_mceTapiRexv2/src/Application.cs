@@ -522,7 +522,7 @@ namespace mceTapiRexv2
                 // Named after the GUID; getPicturePath returns this same path.
                 string filepath = Path.GetTempPath() + "\\" + guid + ".BMP";
 
-                FileStream ss = new FileStream(filepath, FileMode.OpenOrCreate, FileAccess.Write);
+                FileStream ss = new FileStream(filepath, FileMode.Create, FileAccess.Write);
                 ss.Write(file, 0, UBound + 1);
 
 

@@ -78,7 +78,7 @@ namespace mceTapiRexv2
         
         /// <summary>
         /// Builds a WHERE clause from the keywords, matched only against the GroupBy field. A
-        /// single key "-acme" grouped by Company gives "WHERE (((Company) NOT LIKE '%acme%'))". The
+        /// single key "-acme" grouped by Company gives "WHERE ((Company IS NULL OR (Company) NOT LIKE '%acme%'))". The
         /// result is empty when there is no usable keyword.
         /// </summary>
         private string buildGroupCondition()
@@ -108,6 +108,7 @@ namespace mceTapiRexv2
                         }
                         else
                         {
+                            strNoExclude = "";
                             strSeparator = " OR ";
                         }
                         // Doubling single quotes keeps the keyword inside the quoted LIKE literal.
@@ -119,7 +120,7 @@ namespace mceTapiRexv2
                         foreach (string strProp in lstProperties)
                         {
                             if (j++ == 0) strNewCondition += "("; else strNewCondition += strSeparator;
-                            strNewCondition += "((" + strProp + ") " + strNoExclude + " LIKE '%" + strTempKey + "%')";
+                            strNewCondition += "(" + (strNoExclude != "" ? strProp + " IS NULL OR " : "") + "(" + strProp + ") " + strNoExclude + " LIKE '%" + strTempKey + "%')";
                         }
                         strNewCondition += ")";
                         lstBuildCondition.Add(strNewCondition);
@@ -171,7 +172,14 @@ namespace mceTapiRexv2
                         }
                         else if (view[0].ToString() != "0")
                         {
-                            Group group = new Group();
+                            // NULL and '' are grouped apart, but both have no value: one group counts them.
+                            Group group = lstGroup.Find(g => g.Name == Application.Current.getResString("1504", "", ""));
+                            if (group != null)
+                            {
+                                group.Count = (int.Parse(group.Count) + int.Parse(view[0].ToString())).ToString();
+                                continue;
+                            }
+                            group = new Group();
                             group.Count = view[0].ToString();
                             group.Name = Application.Current.getResString("1504", "", "");
                             lstGroup.Add(group);
@@ -326,6 +334,7 @@ namespace mceTapiRexv2
                         }
                         else
                         {
+                            strNoExclude = "";
                             strSeparator = " OR ";
                         }
                         strTempKey = strTempKey.Replace("'", "''");
@@ -336,7 +345,7 @@ namespace mceTapiRexv2
                         foreach (string strProp in lstProperties)
                         {
                             if (j++ == 0) strNewCondition += "("; else strNewCondition += strSeparator;
-                            strNewCondition += "((" + strProp + ") " + strNoExclude + " LIKE '%" + strTempKey + "%') ";
+                            strNewCondition += "(" + (strNoExclude != "" ? strProp + " IS NULL OR " : "") + "(" + strProp + ") " + strNoExclude + " LIKE '%" + strTempKey + "%') ";
                         }
                         strNewCondition += ")";
                         lstBuildCondition.Add(strNewCondition);
@@ -376,7 +385,7 @@ namespace mceTapiRexv2
                 if (strNewCondition1 == "")
                     strCondition += " (ContactGUID NOT IN (SELECT TOP " + offset.ToString() + " ContactGUID FROM Contacts ORDER BY LastName ASC)) ";
                 else
-                    strCondition += " (ContactGUID NOT IN (SELECT TOP " + offset.ToString() + " ContactGUID FROM Contacts WHERE " + strNewCondition1 + " ORDER BY LastName DESC)) AND " + strNewCondition1;
+                    strCondition += " (ContactGUID NOT IN (SELECT TOP " + offset.ToString() + " ContactGUID FROM Contacts WHERE " + strNewCondition1 + " ORDER BY LastName ASC)) AND " + strNewCondition1;
             }
             else
                 strCondition += strNewCondition1;
@@ -422,7 +431,7 @@ namespace mceTapiRexv2
 
             string strSQL;
             if (GroupBy != null && GroupBy != "")
-                strSQL = "SELECT " + TOP_N + " * , (Contacts.Picture IS NOT NULL) AS hasPicture,(SELECT COUNT(*) FROM Contacts " + strNewCondition + ") AS intCounter FROM  Contacts " + buildCondition(intSkip) + " ORDER BY " + GroupBy + " DESC";
+                strSQL = "SELECT " + TOP_N + " * , (Contacts.Picture IS NOT NULL) AS hasPicture,(SELECT COUNT(*) FROM Contacts " + strNewCondition + ") AS intCounter FROM  Contacts " + buildCondition(intSkip) + " ORDER BY LastName ASC";
             else
                 strSQL = "SELECT " + TOP_N + " * , (Contacts.Picture IS NOT NULL) AS hasPicture ,(SELECT COUNT(*) FROM Contacts " + strNewCondition + ") AS intCounter FROM  Contacts " + buildCondition(intSkip) + " ORDER BY LastName ASC";
 
@@ -441,9 +450,9 @@ namespace mceTapiRexv2
 
                 if (!bMaxPage)
                 {
-                    // With 45 matches, 20 per page and currPage 0: (45 + 20) / 20 = 3.25, Ceiling
-                    // gives 4, so maxPage = 3.
-                    int intCounter = int.Parse(dataRow["intCounter"].ToString()) + intPP;
+                    // The rows skipped before this page are added back: 45 matches at 20 per page give
+                    // Ceiling(2.25) - 1, so maxPage = 2, the last page.
+                    int intCounter = int.Parse(dataRow["intCounter"].ToString()) + intSkip;
                     double percentages = (double)intCounter / intPP;
                     maxPage = (int)Math.Ceiling(percentages) - 1;
                     FirePropertyChanged("hasNextPage");
@@ -553,7 +562,7 @@ namespace mceTapiRexv2
 
         public bool hasNextPage()
         {
-            return (currPage < maxPage-1) ? true : false;
+            return (currPage < maxPage) ? true : false;
         }
 
         /// <summary>
