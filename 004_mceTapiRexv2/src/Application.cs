@@ -758,6 +758,7 @@ namespace mceTapiRexv2
         public Contact getContactFromSkype(string sUserHandle)
         {
             User oUser = getSkypeUser(sUserHandle);
+            if (oUser == null) return null;
             Contact oKontakt = new Contact(oUser);
             return oKontakt;
         }

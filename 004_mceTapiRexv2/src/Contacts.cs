@@ -250,7 +250,7 @@ namespace mceTapiRexv2
                 RDOItems contacts = contactFolder.Items.Restrict(strSQL);
 
                 string CompanyName = "";
-                int i = 1;
+                int i = 0;
 
                 // Redemption item collections are 1-based.
                 for (int j = 1; j <= contacts.Count; j++)
@@ -260,7 +260,7 @@ namespace mceTapiRexv2
                     if (j == 1 && rdoContact.get_Fields(GroupBy) != null && (rdoContact.get_Fields(GroupBy).ToString() != ""))
                         CompanyName = rdoContact.get_Fields(GroupBy).ToString();
 
-                    if ((rdoContact.get_Fields(GroupBy) != null) && (CompanyName == rdoContact.get_Fields(GroupBy).ToString()))
+                    if (CompanyName == Convert.ToString(rdoContact.get_Fields(GroupBy)))
                     {
                         i++;
                     }
@@ -492,9 +492,9 @@ namespace mceTapiRexv2
             string strNewCondition = buildCondition(0);
             string strSQL;
             if (GroupBy != null && GroupBy != "")
-                strSQL = "SELECT  *  FROM  Folder " + buildCondition(0) + " ORDER BY " + GroupBy + " DESC";
+                strSQL = "SELECT  *  FROM  Folder " + buildCondition(0) + " ORDER BY LastName ASC";
             else
-                strSQL = "SELECT " + TOP_N + " *  FROM  Folder " + buildCondition(0) + " ORDER BY LastName ASC";
+                strSQL = "SELECT  *  FROM  Folder " + buildCondition(0) + " ORDER BY LastName ASC";
   
             // Only contact items are used: the folder is restricted to IPM.Contact first, then the
             // keyword and group filter is applied.
