@@ -38,10 +38,10 @@ namespace mceTapiRexv2.Tests
             Application unhosted = new Application();
             string output = Install.Output(() =>
             {
-                unhosted.GoToPage("Settings", " ", "Application", "a");
+                unhosted.GoToPage("CallDetails", " ", "DetailsPage", "d");
                 unhosted.MessageBox("not shown", "none");
             });
-            Assert.Equal(Pages + "Settings {Application=a}\n", output);
+            Assert.Equal(Pages + "CallDetails {DetailsPage=d}\n", output);
         }
     }
 }

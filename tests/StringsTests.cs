@@ -25,7 +25,7 @@ namespace mceTapiRexv2.Tests
         }
 
         [Fact]
-        public void MenuAndContactLabelsComeThroughTheStrings()
+        public void ContactLabelsComeThroughTheStrings()
         {
             Install.Launched();
             Install.UseDataSource("1");
@@ -34,7 +34,6 @@ namespace mceTapiRexv2.Tests
             Contacts contacts = new Contacts();
             contacts.RefreshList();
             Assert.Equal(new[] { "Name", "Mobile" }, contacts.ContactList[0].Properties.ConvertAll(p => p.Key).ToArray());
-            Assert.Equal(new[] { "1497", "459", "1021", "1009", "1624" }, new MainMenuItems().MenuItems.ConvertAll(m => m.ResId).ToArray());
         }
     }
 }

@@ -39,8 +39,15 @@ namespace MediaCenterHost
         /// <summary>Creates the add-in class and launches the entry point (the main one when null).</summary>
         public object Launch(string entryPointId, string context, IList<string> parameters)
         {
+            // The add-in's assemblies, and those it brings along, load from its registration's folder.
+            string folder = Path.GetDirectoryName(registration);
+            AppDomain.CurrentDomain.AssemblyResolve += (sender, e) =>
+            {
+                string file = Path.Combine(folder, new AssemblyName(e.Name).Name + ".dll");
+                return File.Exists(file) ? Assembly.LoadFrom(file) : null;
+            };
             string[] name = addInClass.Split(',');
-            Assembly assembly = Assembly.LoadFrom(Path.Combine(Path.GetDirectoryName(registration), name[1].Trim() + ".dll"));
+            Assembly assembly = Assembly.LoadFrom(Path.Combine(folder, name[1].Trim() + ".dll"));
             object addIn = Activator.CreateInstance(assembly.GetType(name[0].Trim(), true));
 
             Dictionary<string, object> appInfo = new Dictionary<string, object>();

@@ -1,7 +1,12 @@
 // Stand-in for Media Center's hosting API (Microsoft.MediaCenter.Hosting): the add-in host, the
-// add-in interfaces and the page session. Pages that open are printed; see the README.
+// add-in interfaces and the page session. A page opens from the MCML in the add-in's resources and
+// is printed; see the README.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Resources;
+using System.Xml;
 
 namespace Microsoft.MediaCenter.Hosting
 {
@@ -42,8 +47,11 @@ namespace Microsoft.MediaCenter.Hosting
     }
 
     /// <summary>
-    /// Keeps the pages opened in this session; BackPage returns to the one before. Every page that
-    /// opens is printed with the properties handed to it and raised through PageOpened.
+    /// Keeps the pages opened in this session; BackPage returns to the one before. A page
+    /// (resx://assembly/resources/Name[#UI]) opens from the MCML resource Name: the UI named by the
+    /// fragment, else the first; each property handed to it must be declared there, each required one
+    /// handed, and each type the page names from an assembly must exist. It is printed with its
+    /// properties and raised through PageOpened.
     /// </summary>
     public class HistoryOrientedPageSession
     {
@@ -71,11 +79,46 @@ namespace Microsoft.MediaCenter.Hosting
 
         static void Open(string uri, IDictionary<string, object> properties)
         {
+            Load(uri, properties ?? new Dictionary<string, object>());
             List<string> shown = new List<string>();
             if (properties != null)
                 foreach (KeyValuePair<string, object> p in properties) shown.Add(p.Key + "=" + p.Value);
             Console.WriteLine("Page: " + uri + (shown.Count > 0 ? " {" + string.Join(", ", shown) + "}" : ""));
             if (PageOpened != null) PageOpened(uri, properties);
+        }
+
+        static void Load(string uri, IDictionary<string, object> properties)
+        {
+            string[] parts = uri.Substring("resx://".Length).Split('#')[0].Split('/');
+            string fragment = uri.Contains("#") ? uri.Substring(uri.IndexOf('#') + 1) : null;
+            Assembly assembly = Assembly.Load(parts[0]);
+            byte[] mcml = new ResourceManager(parts[1], assembly).GetObject(parts[2]) as byte[];
+            if (mcml == null) throw new InvalidOperationException("No page " + uri);
+            XmlDocument page = new XmlDocument();
+            page.Load(new MemoryStream(mcml));
+            XmlNamespaceManager ns = new XmlNamespaceManager(page.NameTable);
+            ns.AddNamespace("m", "http://schemas.microsoft.com/2006/mcml");
+
+            foreach (XmlElement element in page.SelectNodes("//*"))
+                if (element.NamespaceURI.StartsWith("assembly://") && !element.NamespaceURI.StartsWith("assembly://MSCorLib/"))
+                {
+                    string[] type = element.NamespaceURI.Substring("assembly://".Length).Split('/');
+                    if (Assembly.Load(type[0]).GetType(type[1] + "." + element.LocalName) == null)
+                        throw new InvalidOperationException("Page " + uri + " names the missing type " + type[1] + "." + element.LocalName);
+                }
+
+            XmlElement ui = (XmlElement)page.SelectSingleNode("/m:Mcml/m:UI[@Name='" + fragment + "']", ns) ?? (XmlElement)page.SelectSingleNode("/m:Mcml/m:UI", ns);
+            if (ui == null) throw new InvalidOperationException("Page " + uri + " has no UI");
+            List<string> declared = new List<string>();
+            foreach (XmlElement property in ui.SelectNodes("m:Properties/*", ns))
+            {
+                declared.Add(property.GetAttribute("Name"));
+                if (property.GetAttribute(property.LocalName) == "$Required" && !properties.ContainsKey(property.GetAttribute("Name")))
+                    throw new InvalidOperationException("Page " + uri + " needs the property " + property.GetAttribute("Name"));
+            }
+            foreach (string key in properties.Keys)
+                if (!declared.Contains(key))
+                    throw new InvalidOperationException("UI " + ui.GetAttribute("Name") + " of " + uri + " declares no property " + key);
         }
     }
 }
