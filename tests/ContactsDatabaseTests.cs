@@ -17,10 +17,11 @@ namespace mceTapiRexv2.Tests
                     "{C" + i + "}", i % 2 == 0 ? "Anna" : "Ben", "L" + i.ToString("00"), companies[i % 4], "030" + i);
         }
 
-        static Contacts Load(string groupBy = null)
+        /// <summary>Contacts at 5 a page from the primary source ("1" database, "2" Outlook).</summary>
+        public static Contacts Load(string groupBy = null, string dataSource = "1")
         {
             Install.Launched();
-            Install.UseDataSource("1");
+            Install.UseDataSource(dataSource);
             Application.Current.itemsPP = "5";
             Contacts contacts = new Contacts();
             if (groupBy != null) contacts.GroupBy = groupBy;
@@ -29,7 +30,7 @@ namespace mceTapiRexv2.Tests
         }
 
         /// <summary>Every page from the current one on, by last name, with hasNextPage checked on each.</summary>
-        static List<string> AllPages(Contacts contacts)
+        public static List<string> AllPages(Contacts contacts)
         {
             List<string> names = new List<string>();
             while (true)
@@ -43,7 +44,7 @@ namespace mceTapiRexv2.Tests
             return names;
         }
 
-        static List<string> Names(params int[] ids)
+        public static List<string> Names(params int[] ids)
         {
             return ids.Select(i => "L" + i.ToString("00")).ToList();
         }

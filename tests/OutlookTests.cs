@@ -37,32 +37,17 @@ namespace mceTapiRexv2.Tests
 
         static Contacts Load(string groupBy = null)
         {
-            Install.Launched();
-            Install.UseDataSource("2");
-            Application.Current.itemsPP = "5";
-            Contacts contacts = new Contacts();
-            if (groupBy != null) contacts.GroupBy = groupBy;
-            contacts.RefreshList();
-            return contacts;
+            return ContactsDatabaseTests.Load(groupBy, "2");
         }
 
         static List<string> AllPages(Contacts contacts)
         {
-            List<string> names = new List<string>();
-            while (true)
-            {
-                Assert.NotEmpty(contacts.ContactList);
-                names.AddRange(contacts.ContactList.Select(c => c.LastName));
-                if (!contacts.hasNextPage()) break;
-                contacts.nextPage();
-                Assert.True(contacts.hasPrevPage());
-            }
-            return names;
+            return ContactsDatabaseTests.AllPages(contacts);
         }
 
         static List<string> Names(params int[] ids)
         {
-            return ids.Select(i => "L" + i.ToString("00")).ToList();
+            return ContactsDatabaseTests.Names(ids);
         }
 
         [Fact]
