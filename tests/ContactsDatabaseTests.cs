@@ -17,12 +17,12 @@ namespace mceTapiRexv2.Tests
                     "{C" + i + "}", i % 2 == 0 ? "Anna" : "Ben", "L" + i.ToString("00"), companies[i % 4], "030" + i);
         }
 
-        /// <summary>Contacts at 5 a page from the primary source ("1" database, "2" Outlook).</summary>
-        public static Contacts Load(string groupBy = null, string dataSource = "1")
+        /// <summary>Contacts at 5 (or itemsPP) a page from the primary source ("1" database, "2" Outlook).</summary>
+        public static Contacts Load(string groupBy = null, string dataSource = "1", string itemsPP = "5")
         {
             Install.Launched();
             Install.UseDataSource(dataSource);
-            Application.Current.itemsPP = "5";
+            Application.Current.itemsPP = itemsPP;
             Contacts contacts = new Contacts();
             if (groupBy != null) contacts.GroupBy = groupBy;
             contacts.RefreshList();
@@ -62,6 +62,11 @@ namespace mceTapiRexv2.Tests
             Assert.Equal(Names(11, 12), contacts.ContactList.Select(c => c.LastName));
             contacts.prevPage();
             Assert.Equal(Names(6, 7, 8, 9, 10), contacts.ContactList.Select(c => c.LastName));
+
+            contacts = Load(itemsPP: "all");
+            Assert.Equal(Names(Enumerable.Range(1, 12).ToArray()), AllPages(contacts));
+            contacts.nextPage();
+            Assert.False(contacts.hasPrevPage());
         }
 
         [Fact]

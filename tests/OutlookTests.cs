@@ -35,9 +35,9 @@ namespace mceTapiRexv2.Tests
             return added;
         }
 
-        static Contacts Load(string groupBy = null)
+        static Contacts Load(string groupBy = null, string itemsPP = "5")
         {
-            return ContactsDatabaseTests.Load(groupBy, "2");
+            return ContactsDatabaseTests.Load(groupBy, "2", itemsPP);
         }
 
         static List<string> AllPages(Contacts contacts)
@@ -60,6 +60,11 @@ namespace mceTapiRexv2.Tests
             Assert.Equal(Names(Enumerable.Range(1, 12).ToArray()), AllPages(contacts));
             contacts.prevPage();
             Assert.Equal(Names(6, 7, 8, 9, 10), contacts.ContactList.Select(c => c.LastName));
+
+            contacts = Load(itemsPP: "all");
+            Assert.Equal(Names(Enumerable.Range(1, 12).ToArray()), AllPages(contacts));
+            contacts.nextPage();
+            Assert.False(contacts.hasPrevPage());
 
             contacts = Load();
             contacts.Keyword = "-l1 anna";

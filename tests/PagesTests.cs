@@ -35,10 +35,10 @@ namespace mceTapiRexv2.Tests
             string output = Install.Output(() =>
             {
                 app.GoToStartPage();
-                app.GoToPage("CallDetails", "7", "DetailsPage", new DetailsPage { CallID = 7 });
+                app.GoToPage("CallDetails", "CallDetails", "DetailsPage", new DetailsPage { CallID = 7 });
                 app.GoToPage("Contacts", "ContactDetails", "Contact", app.getContactFromDatabase("{A}"));
             });
-            Assert.Equal(Pages + "Default\n" + Pages + "CallDetails#7 {DetailsPage=mceTapiRexv2.DetailsPage}\n" +
+            Assert.Equal(Pages + "Default\n" + Pages + "CallDetails#CallDetails {DetailsPage=mceTapiRexv2.DetailsPage}\n" +
                 Pages + "Contacts#ContactDetails {Contact=mceTapiRexv2.Contact}\n", output);
         }
     }

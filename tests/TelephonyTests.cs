@@ -26,7 +26,7 @@ namespace mceTapiRexv2.Tests
             System.Action<string, string> dialog = (caption, text) => dialogs.Add(text);
             System.Action<string, IDictionary<string, object>> page = (uri, properties) =>
             {
-                Assert.Equal("resx://mceTapiRexv2/mceTapiRexv2.Resources/CallDetails#" + ((DetailsPage)properties["DetailsPage"]).CallID, uri);
+                Assert.Equal("resx://mceTapiRexv2/mceTapiRexv2.Resources/CallDetails#CallDetails", uri);
                 pages.Add((DetailsPage)properties["DetailsPage"]);
             };
             MediaCenterEnvironment.DialogShown += dialog;

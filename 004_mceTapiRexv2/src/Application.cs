@@ -183,8 +183,8 @@ namespace mceTapiRexv2
             HistoryOrientedPageSession t = Application.Current.session;
             if (t != null)
             {
-                // A non-blank param becomes a fragment: page "Details" with param "42" opens
-                // ".../Details#42". A blank one adds nothing.
+                // A non-blank param becomes a fragment, the UI of the page: page "Contacts" with param
+                // "ContactDetails" opens ".../Contacts#ContactDetails". A blank one adds nothing.
                 param = param.Trim() != "" ? "#" + param : "";
                 t.GoToPage("resx://mceTapiRexv2/mceTapiRexv2.Resources/" + page + param, propertyBag);
             }

@@ -410,8 +410,8 @@ namespace mceTapiRexv2
         {
             lstContacts = new List<Contact>();
 
-            // With "all", TOP is omitted and int.Parse throws, so the catch uses 5 per page and no
-            // offset.
+            // With "all", TOP is omitted and int.Parse throws, so the catch puts every match on one
+            // page.
             string TOP_N = Application.Current.itemsPP != "all" ? " TOP " + Application.Current.itemsPP : "";
             int intPP, intSkip;
             try
@@ -422,7 +422,7 @@ namespace mceTapiRexv2
             catch
             {
                 intSkip = 0;
-                intPP = 5;
+                intPP = int.MaxValue;
             }
 
             // The count subquery reuses this clause, offset exclusion included, so intCounter
@@ -483,7 +483,7 @@ namespace mceTapiRexv2
             catch
             {
                 intSkip = 0;
-                intPP = 5;
+                intPP = int.MaxValue;
             }
 
 

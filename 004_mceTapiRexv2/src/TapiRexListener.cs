@@ -25,7 +25,7 @@ namespace mceTapiRexv2
             if (caller == null) return;
 
             oApplication.MessageBox(caller.DisplayName, "TapiRex");
-            oApplication.GoToPage("CallDetails", CallID.ToString(), "DetailsPage", new DetailsPage { CallID = CallID });
+            oApplication.GoToPage("CallDetails", "CallDetails", "DetailsPage", new DetailsPage { CallID = CallID });
         }
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for Media Center's hosting API (Microsoft.MediaCenter.Hosting): the add-in host, the
-// add-in interfaces and the page session. A page opens from the MCML in the add-in's resources and
-// is printed; see the README.
+// add-in interfaces and the page session. A page opens from the MCML in the add-in's resources: the
+// UI its fragment names, failing where it names none, or the first UI where there is no fragment;
+// it is printed; see the README.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -49,9 +50,9 @@ namespace Microsoft.MediaCenter.Hosting
     /// <summary>
     /// Keeps the pages opened in this session; BackPage returns to the one before. A page
     /// (resx://assembly/resources/Name[#UI]) opens from the MCML resource Name: the UI named by the
-    /// fragment, else the first; each property handed to it must be declared there, each required one
-    /// handed, and each type the page names from an assembly must exist. It is printed with its
-    /// properties and raised through PageOpened.
+    /// fragment (which must name one), or the first where there is no fragment; each property handed
+    /// to it must be declared there, each required one handed, and each type the page names from an
+    /// assembly must exist. It is printed with its properties and raised through PageOpened.
     /// </summary>
     public class HistoryOrientedPageSession
     {
@@ -107,8 +108,8 @@ namespace Microsoft.MediaCenter.Hosting
                         throw new InvalidOperationException("Page " + uri + " names the missing type " + type[1] + "." + element.LocalName);
                 }
 
-            XmlElement ui = (XmlElement)page.SelectSingleNode("/m:Mcml/m:UI[@Name='" + fragment + "']", ns) ?? (XmlElement)page.SelectSingleNode("/m:Mcml/m:UI", ns);
-            if (ui == null) throw new InvalidOperationException("Page " + uri + " has no UI");
+            XmlElement ui = (XmlElement)page.SelectSingleNode(fragment == null ? "/m:Mcml/m:UI" : "/m:Mcml/m:UI[@Name='" + fragment + "']", ns);
+            if (ui == null) throw new InvalidOperationException("Page " + uri + " has no UI " + fragment);
             List<string> declared = new List<string>();
             foreach (XmlElement property in ui.SelectNodes("m:Properties/*", ns))
             {
