@@ -1,6 +1,6 @@
 // Stand-in for Redemption (RDO), the library the add-in reads Outlook's contacts folder with. One
 // contacts folder per process, filled by the caller through Items.Add; Restrict evaluates the
-// add-in's SQL (SELECT [TOP n] * FROM Folder [WHERE ...] [ORDER BY ...]) on the items through
+// add-in's SQL (SELECT * FROM Folder [WHERE ...] [ORDER BY ...]) on the items through
 // DataTable.Select. Items and attachments are 1-based.
 using System;
 using System.Collections.Generic;
@@ -49,7 +49,7 @@ namespace Redemption
 
     public class RDOItems
     {
-        static readonly Regex query = new Regex(@"^\s*SELECT\s+(?:TOP\s+(\d+)\s+)?\*\s+FROM\s+Folder\b(?:\s*WHERE\s+(.*?))?\s*(?:\bORDER\s+BY\s+(.*?))?\s*$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+        static readonly Regex query = new Regex(@"^\s*SELECT\s+\*\s+FROM\s+Folder\b(?:\s*WHERE\s+(.*?))?\s*(?:\bORDER\s+BY\s+(.*?))?\s*$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
         static readonly Regex identifier = new Regex(@"\b[A-Za-z_][A-Za-z0-9_]*\b");
         static readonly string[] keywords = { "AND", "OR", "NOT", "LIKE", "IS", "NULL", "IN", "ASC", "DESC", "TRUE", "FALSE" };
         readonly List<RDOContactItem> items;
@@ -88,7 +88,7 @@ namespace Redemption
         {
             Match m = query.Match(sql);
             if (!m.Success) throw new ArgumentException("Unsupported query: " + sql);
-            string where = m.Groups[2].Value, orderBy = m.Groups[3].Value;
+            string where = m.Groups[1].Value, orderBy = m.Groups[2].Value;
 
             DataTable table = new DataTable();
             table.Columns.Add("__index", typeof(int));
@@ -107,8 +107,6 @@ namespace Redemption
             List<RDOContactItem> found = new List<RDOContactItem>();
             foreach (DataRow row in table.Select(where, orderBy))
                 found.Add(items[(int)row[0]]);
-            if (m.Groups[1].Success && found.Count > int.Parse(m.Groups[1].Value))
-                found.RemoveRange(int.Parse(m.Groups[1].Value), found.Count - int.Parse(m.Groups[1].Value));
             return new RDOItems(found);
         }
     }
