@@ -89,6 +89,12 @@ namespace mceTapiRexv2.Tests
             List<Contact> shown = contacts.ContactList;
             contacts.Keyword = "-acme anna";
             Assert.Same(shown, contacts.ContactList);
+
+            contacts = Load();
+            contacts.nextPage();
+            contacts.Keyword = "anna -acme";
+            Assert.False(contacts.hasPrevPage());
+            Assert.Equal(Names(2, 6, 10), AllPages(contacts));
         }
 
         [Fact]

@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
 using Microsoft.MediaCenter;
 using Xunit;
 
@@ -42,6 +44,28 @@ namespace mceTapiRexv2.Tests
                 unhosted.MessageBox("not shown", "none");
             });
             Assert.Equal(Pages + "CallDetails {DetailsPage=d}\n", output);
+        }
+
+        [Fact]
+        public void WithoutAHostedApplicationNavigationDoesNothingAndTheUrlIsLogged()
+        {
+            Application hosted = Install.Launched();
+            FieldInfo current = typeof(Application).GetField("singleApplicationInstance", BindingFlags.Static | BindingFlags.NonPublic);
+            current.SetValue(null, null);
+            try
+            {
+                Application unhosted = new Application();
+                string output = Install.Output(() =>
+                {
+                    unhosted.GoToPage("Calls");
+                    unhosted.GoToPage("Contacts", "ContactDetails", "Contact", "c1");
+                    unhosted.GoBack();
+                    unhosted.GoToUrl("http://localhost/unhosted");
+                });
+                Assert.Equal("", output);
+                Assert.Contains("GoToUrl failed : http://localhost/unhosted\n", File.ReadAllText(Install.Dir + "protocol.log"));
+            }
+            finally { current.SetValue(null, hosted); }
         }
     }
 }

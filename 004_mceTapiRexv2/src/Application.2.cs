@@ -56,7 +56,7 @@ namespace mceTapiRexv2
         public void GoToUrl(string url)
         {
             Application Current = Application.Current;  
-            MediaCenterEnvironment mce = Current.MediaCenterEnvironment;
+            MediaCenterEnvironment mce = Current != null ? Current.MediaCenterEnvironment : null;
 
             if (mce != null)
                 mce.NavigateToPage(PageId.ExtensibilityUrl, url);
@@ -154,7 +154,7 @@ namespace mceTapiRexv2
 			// none of their own.
 			Application Current = Application.Current;
 
-			HistoryOrientedPageSession session = Current.session;
+			HistoryOrientedPageSession session = Current != null ? Current.session : null;
 
             if (session != null)
             {
@@ -170,7 +170,7 @@ namespace mceTapiRexv2
         {
             Application Current = Application.Current;
 
-            HistoryOrientedPageSession session = Current.session;
+            HistoryOrientedPageSession session = Current != null ? Current.session : null;
 
             if (session != null)
             {
@@ -185,7 +185,7 @@ namespace mceTapiRexv2
 		public void GoBack()
 		{
 			Application Current = Application.Current;
-			HistoryOrientedPageSession session = Current.session;
+			HistoryOrientedPageSession session = Current != null ? Current.session : null;
 
 			if( session == null )
 			{
@@ -502,6 +502,11 @@ namespace mceTapiRexv2
                     if (img != null)
                         return img;
                 }
+                else
+                {
+                    dr.Close();
+                    conn.Close();
+                }
             }
 
             // A caller with no contact GUID is looked up in Skype by id.
@@ -720,6 +725,8 @@ namespace mceTapiRexv2
             }
             else
             {                
+                dr.Close();
+                conn.Close();
                 return null;
             }            
         }
@@ -754,6 +761,8 @@ namespace mceTapiRexv2
             }
             else
             {
+                dr.Close();
+                conn.Close();
                 return null;
             }
         }

@@ -83,7 +83,7 @@ namespace mceTapiRexv2
         /// </summary>
         public void GoToUrl(string url)
         {
-            MediaCenterEnvironment mce = Application.Current.MediaCenterEnvironment;
+            MediaCenterEnvironment mce = Application.Current != null ? Application.Current.MediaCenterEnvironment : null;
             if ( mce != null) mce.NavigateToPage(PageId.ExtensibilityUrl, url); else ToolsLib.LogStr("GoToUrl failed : " + url);
         }
         
@@ -163,7 +163,7 @@ namespace mceTapiRexv2
         /// </summary>
         public void GoToPage(string page)
         {
-            HistoryOrientedPageSession t = Application.Current.session;
+            HistoryOrientedPageSession t = Application.Current != null ? Application.Current.session : null;
             if (t != null)
             {
                 t.GoToPage("resx://mceTapiRexv2/mceTapiRexv2.Resources/" + page);
@@ -180,7 +180,7 @@ namespace mceTapiRexv2
             IDictionary<string, object> propertyBag = new Dictionary<string, object>();
             propertyBag.Add(uiProp, obj);
 
-            HistoryOrientedPageSession t = Application.Current.session;
+            HistoryOrientedPageSession t = Application.Current != null ? Application.Current.session : null;
             if (t != null)
             {
                 // A non-blank param becomes a fragment, the UI of the page: page "Contacts" with param
@@ -192,7 +192,7 @@ namespace mceTapiRexv2
 
         public void GoBack()
         {
-            HistoryOrientedPageSession t = Application.Current.session;
+            HistoryOrientedPageSession t = Application.Current != null ? Application.Current.session : null;
             if (t == null)
             {
                 Debug.WriteLine("GoBack");

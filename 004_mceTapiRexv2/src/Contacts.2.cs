@@ -144,10 +144,10 @@ namespace mceTapiRexv2
             // sorts equally here.
             String SQLStmt = "SELECT * FROM  Contacts WHERE "+GroupBy+"=? ORDER BY "+GroupBy+" DESC";
             // The ungrouped entry has no real column value, so it is matched with an empty-string
-            // literal instead of a parameter.
+            // literal or NULL instead of a parameter.
             bool blnUngrouped = CurrentGroup == mceTapiRexv2.getResString("1504", "", "");
             if (blnUngrouped) 
-                SQLStmt = "SELECT * FROM  Contacts WHERE " + GroupBy + "='' ORDER BY LastName DESC";
+                SQLStmt = "SELECT * FROM  Contacts WHERE " + GroupBy + "='' OR " + GroupBy + " IS NULL ORDER BY LastName DESC";
 
             OleDbDataReader MyReader = blnUngrouped
                 ? db.DataBaseCall(SQLStmt)

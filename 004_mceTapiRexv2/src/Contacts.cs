@@ -532,10 +532,11 @@ namespace mceTapiRexv2
             set
             {
                 // Reloads only when the text actually changes, so setting the same keyword again
-                // causes no query.
+                // causes no query. A new keyword starts again at the first page.
                 if (sFilter != value)
                 {
                     sFilter = value;
+                    currPage = 0;
 
                     if (bGroupView)
                         loadGroups();

@@ -62,7 +62,8 @@ namespace mceTapiRexv2.Utils
 
         public void Modify(string modify)
         {
-            con.Open();
+            // Opens a new connection as SelectQuery does, since an earlier query disposed con.
+            Connect();
             OleDbCommand cm = new OleDbCommand(modify, con);
             cm.ExecuteNonQuery();
             con.Close();
