@@ -341,23 +341,29 @@ namespace mceTapiRexv2
                 string dbQuery = "SELECT OptionsValue FROM Options WHERE OptionsName=?";
 
                 conn.Open();
-                OleDbCommand cmd = new OleDbCommand(dbQuery, conn);
-                cmd.Parameters.AddWithValue("@OptionsName", opt);
+                try
+                {
+                    OleDbCommand cmd = new OleDbCommand(dbQuery, conn);
+                    cmd.Parameters.AddWithValue("@OptionsName", opt);
 
-                OleDbDataReader dr = cmd.ExecuteReader();
+                    OleDbDataReader dr = cmd.ExecuteReader();
 
-                // Read is called before HasRows; when no row matches, the default is returned.
-                dr.Read();
+                    // Read is called before HasRows; when no row matches, the default is returned.
+                    dr.Read();
 
-                string rVal = sdefault;
+                    string rVal = sdefault;
 
-                if (dr.HasRows)
-                    rVal = dr.GetString(0);
+                    if (dr.HasRows)
+                        rVal = dr.GetString(0);
 
-                dr.Close();
-                conn.Close();
+                    dr.Close();
 
-                return rVal;
+                    return rVal;
+                }
+                finally
+                {
+                    conn.Close();
+                }
             }
 
             return sdefault;
@@ -431,6 +437,7 @@ namespace mceTapiRexv2
                 catch (Exception ex)
                 {
                     Utils.ToolsLib.LogStr("getResString(" + resId + "): " + ex.ToString());
+                    conn.Close();
                 }
             }
 
@@ -489,9 +496,8 @@ namespace mceTapiRexv2
                     // Image can load it by file URL.
                     string dirPathOnly = Path.GetTempPath() + @"\" + guid + ".BMP";
 
-                    // OpenOrCreate does not truncate, so a shorter blob leaves old bytes at the
-                    // end of the existing file.
-                    FileStream fs = new FileStream(dirPathOnly, FileMode.OpenOrCreate, FileAccess.Write);
+                    // Create truncates an existing file, so a shorter blob leaves no old bytes.
+                    FileStream fs = new FileStream(dirPathOnly, FileMode.Create, FileAccess.Write);
                     fs.Write(BLOBData, 0, ArraySize);
                     fs.Close();
                     dr.Close();
@@ -858,24 +864,29 @@ namespace mceTapiRexv2
                 string dbQuery = "UPDATE Options SET OptionsValue=? WHERE OptionsName=?";
 
                 conn.Open();
-                OleDbCommand cmd = new OleDbCommand(dbQuery, conn);
-                cmd.Parameters.AddWithValue("@OptionsValue", val);
-                cmd.Parameters.AddWithValue("@OptionsName", opt);
-
-                int rows = cmd.ExecuteNonQuery();
-
-                if(rows == 0)
+                try
                 {
-                    // Column order in Options is assumed to be name, then value.
-                    dbQuery = "INSERT into Options values (? , ?)";
-
-                    cmd = new OleDbCommand(dbQuery, conn);
-                    cmd.Parameters.AddWithValue("@OptionsName", opt);
+                    OleDbCommand cmd = new OleDbCommand(dbQuery, conn);
                     cmd.Parameters.AddWithValue("@OptionsValue", val);
-                    rows = cmd.ExecuteNonQuery();
-                }
+                    cmd.Parameters.AddWithValue("@OptionsName", opt);
 
-                conn.Close();                
+                    int rows = cmd.ExecuteNonQuery();
+
+                    if(rows == 0)
+                    {
+                        // Column order in Options is assumed to be name, then value.
+                        dbQuery = "INSERT into Options values (? , ?)";
+
+                        cmd = new OleDbCommand(dbQuery, conn);
+                        cmd.Parameters.AddWithValue("@OptionsName", opt);
+                        cmd.Parameters.AddWithValue("@OptionsValue", val);
+                        rows = cmd.ExecuteNonQuery();
+                    }
+                }
+                finally
+                {
+                    conn.Close();                
+                }
             }
             else
             {

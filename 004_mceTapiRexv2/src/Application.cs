@@ -343,20 +343,26 @@ namespace mceTapiRexv2
 
                 //command object
                 cn.Open();
-                OleDbCommand cmd = new OleDbCommand(selectQuery, cn);
-                cmd.Parameters.AddWithValue("@opt", opt);
+                try
+                {
+                    OleDbCommand cmd = new OleDbCommand(selectQuery, cn);
+                    cmd.Parameters.AddWithValue("@opt", opt);
 
-                OleDbDataReader dr = cmd.ExecuteReader();
+                    OleDbDataReader dr = cmd.ExecuteReader();
 
-                dr.Read();
-                string result = sdefault;
-                // HasRows is true whenever the option name matched, so the default is returned
-                // only for names that have no row.
-                if (dr.HasRows) result = dr.GetString(0);
-                dr.Close();
-                cn.Close();
+                    dr.Read();
+                    string result = sdefault;
+                    // HasRows is true whenever the option name matched, so the default is returned
+                    // only for names that have no row.
+                    if (dr.HasRows) result = dr.GetString(0);
+                    dr.Close();
 
-                return result;
+                    return result;
+                }
+                finally
+                {
+                    cn.Close();
+                }
             }
             else return sdefault;
         }
@@ -432,6 +438,7 @@ namespace mceTapiRexv2
                 {
                     // Any database failure is logged and falls back to the id itself.
                     ToolsLib.LogStr("getResString(" + resId + "): " + ex.ToString());
+                    cn.Close();
                     return resId;
                 }
             }
@@ -806,29 +813,34 @@ namespace mceTapiRexv2
 
                 //command object
                 cn.Open();
-                OleDbCommand cmd = new OleDbCommand(selectQuery, cn);
-                cmd.Parameters.AddWithValue("@val", val);
-                cmd.Parameters.AddWithValue("@opt", opt);
-
-                int result = cmd.ExecuteNonQuery();
-
-                // Zero affected rows means the option name is not yet present, so a row is
-                // inserted.
-                if (result == 0)
+                try
                 {
-                    // no row updated, add the setting
-                    selectQuery = @"INSERT into Options values (?, ?)";
-                    // An INSERT without a column list depends on Options holding the name and then
-                    // the value, which is why @opt comes first.
-                    cmd = new OleDbCommand(selectQuery, cn);
-                    cmd.Parameters.AddWithValue("@opt", opt);
+                    OleDbCommand cmd = new OleDbCommand(selectQuery, cn);
                     cmd.Parameters.AddWithValue("@val", val);
+                    cmd.Parameters.AddWithValue("@opt", opt);
 
-                    result = cmd.ExecuteNonQuery();
+                    int result = cmd.ExecuteNonQuery();
 
+                    // Zero affected rows means the option name is not yet present, so a row is
+                    // inserted.
+                    if (result == 0)
+                    {
+                        // no row updated, add the setting
+                        selectQuery = @"INSERT into Options values (?, ?)";
+                        // An INSERT without a column list depends on Options holding the name and then
+                        // the value, which is why @opt comes first.
+                        cmd = new OleDbCommand(selectQuery, cn);
+                        cmd.Parameters.AddWithValue("@opt", opt);
+                        cmd.Parameters.AddWithValue("@val", val);
+
+                        result = cmd.ExecuteNonQuery();
+
+                    }
                 }
-
-                cn.Close();
+                finally
+                {
+                    cn.Close();
+                }
 
 
 

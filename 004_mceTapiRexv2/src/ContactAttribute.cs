@@ -51,14 +51,13 @@ namespace mceTapiRexv2
                     try
                     {
                         // A new Helper is created for every call, and the value is passed to
-                        // StartCall exactly as stored. Any exception is swallowed, so a failed
-                        // dial reports nothing to the caller.
+                        // StartCall exactly as stored. A failed dial is written to the log.
                         Helper helper = new Helper();
                         app = helper.GetApplication;
                         app.StartCall(value);
                         s = "CallBy Phone";
                     }
-                    catch { }
+                    catch (System.Exception e) { Utils.ToolsLib.LogStr("callContact failed: " + e.Message); }
                     break;
             }
         }

@@ -4,7 +4,7 @@ namespace mceTapiRexv2
 {
     public class MainMenuItems : ModelItem
     {
-        List<MainMenuItem> menuItems = new List<MainMenuItem>();
+        List<MainMenuItem> menuItems;
         public MainMenuItems()
         {
             
@@ -25,9 +25,8 @@ namespace mceTapiRexv2
 
         public List<MainMenuItem> MenuItems
         {
-            // The list is rebuilt on every read, so a value given to the setter is lost at the
-            // next read. Each read also returns new item objects.
-            get { loadMainMenuItems(); return menuItems; }
+            // The list is built on the first read, so a value given to the setter is kept.
+            get { if (menuItems == null) loadMainMenuItems(); return menuItems; }
             set { menuItems = value; }
         }
 

@@ -5,7 +5,7 @@ namespace mceTapiRexv2
 {
     public class MainMenuItems : ModelItem
     {
-        private List<MainMenuItem> menuItems = new List<MainMenuItem>();
+        private List<MainMenuItem> menuItems;
 
         /// <summary>
         /// MainMenuItems constructor
@@ -38,9 +38,8 @@ namespace mceTapiRexv2
         public List<MainMenuItem> MenuItems
         {
             get { 
-                // Every read rebuilds the list, so a value assigned through the setter is replaced
-                // before it is returned.
-                loadMainMenuItems();
+                // The list is built on the first read; a value assigned through the setter is kept.
+                if (menuItems == null) loadMainMenuItems();
                 return menuItems; 
             }
             set { menuItems = value; }

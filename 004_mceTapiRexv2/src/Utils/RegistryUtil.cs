@@ -24,6 +24,8 @@ namespace mceTapiRexv2.Utils
           {
             rkArray[i + 1] = rkArray[i].CreateSubKey(FoldersList[i]);
           }
+          // Each segment's key is closed once the next one is open; the hive stays open.
+          if (i > 0) rkArray[i].Close();
         }
 
       try
@@ -37,6 +39,10 @@ namespace mceTapiRexv2.Utils
       catch(System.UnauthorizedAccessException)
       {
         throw new Exception("Unauthorized Access");
+      }
+      finally
+      {
+        rkArray[FoldersList.Length].Close();
       }
     }
 
@@ -59,9 +65,11 @@ namespace mceTapiRexv2.Utils
             for(int i = 0; i < FoldersList.Length; i++)
             {
               rkArray[i + 1] = rkArray[i].OpenSubKey(FoldersList[i]);
+              if (i > 0) rkArray[i].Close();
               if (i == FoldersList.Length - 1)
               {
                 ReturnValue = rkArray[i + 1].GetValue(KeyName, DefaultValue).ToString();
+                rkArray[i + 1].Close();
               }
             }
 
@@ -90,11 +98,13 @@ namespace mceTapiRexv2.Utils
                 for (int i = 0; i < FoldersList.Length; i++)
                 {
                     rkArray[i + 1] = rkArray[i].OpenSubKey(FoldersList[i]);
+                    if (i > 0) rkArray[i].Close();
                     if (i == FoldersList.Length - 1)
                     {
                         // The value must be stored as a DWORD; other types fail the cast and
                         // return DefaultValue.
                         ReturnValue = (int)rkArray[i + 1].GetValue(KeyName, DefaultValue);
+                        rkArray[i + 1].Close();
                     }
                 }
 

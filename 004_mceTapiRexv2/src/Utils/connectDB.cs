@@ -54,9 +54,15 @@ namespace mceTapiRexv2.Utils
             dataAdapter.SelectCommand = cm;
             
 
-            dataAdapter.Fill(myData);
-            con.Close();
-            con.Dispose();
+            try
+            {
+                dataAdapter.Fill(myData);
+            }
+            finally
+            {
+                con.Close();
+                con.Dispose();
+            }
             return myData;
         }
 
@@ -65,9 +71,15 @@ namespace mceTapiRexv2.Utils
             // Opens a new connection as SelectQuery does, since an earlier query disposed con.
             Connect();
             OleDbCommand cm = new OleDbCommand(modify, con);
-            cm.ExecuteNonQuery();
-            con.Close();
-            con.Dispose();
+            try
+            {
+                cm.ExecuteNonQuery();
+            }
+            finally
+            {
+                con.Close();
+                con.Dispose();
+            }
         }
     }
 }

@@ -13,6 +13,8 @@ using Mono.Data.Sqlite;
 public class OleDbConnection : IDisposable
 {
     internal SqliteConnection inner;
+    // As with Jet, closing the connection closes the readers still open on it.
+    internal readonly List<OleDbDataReader> readers = new List<OleDbDataReader>();
 
     public OleDbConnection(string connectionString)
     {
@@ -43,6 +45,8 @@ public class OleDbConnection : IDisposable
 
     public void Close()
     {
+        foreach (OleDbDataReader reader in readers) reader.Close();
+        readers.Clear();
         if (inner != null) inner.Close();
     }
 
@@ -79,7 +83,9 @@ public class OleDbCommand
 
     public OleDbDataReader ExecuteReader()
     {
-        return new OleDbDataReader(Build().ExecuteReader());
+        OleDbDataReader reader = new OleDbDataReader(Build().ExecuteReader());
+        Connection.readers.Add(reader);
+        return reader;
     }
 
     public int ExecuteNonQuery()
