@@ -68,9 +68,7 @@ namespace mceTapiRexv2
                 if (tRexApplication == null)
                 {
                     TapiRex.Helper oHelper = new TapiRex.HelperClass();
-                    TapiRex.Application oApplication = oHelper.GetApplication;
-
-                    tRexApplication = oApplication;
+                    tRexApplication = oHelper.GetApplication;
                 }
 
                 return tRexApplication;
@@ -207,13 +205,11 @@ namespace mceTapiRexv2
         {
             get
             {
-                object tmp = Microsoft.Win32.Registry.GetValue("HKEY_LOCAL_MACHINE\\Software\\Galvira\\TapiRex", "InstallDir", null);
-                string path = tmp as string;
+                string path = Microsoft.Win32.Registry.GetValue("HKEY_LOCAL_MACHINE\\Software\\Galvira\\TapiRex", "InstallDir", null) as string;
 
                 if (path == null) path = Microsoft.Win32.Registry.GetValue("HKEY_LOCAL_MACHINE\\Software\\Galvira\\TapiRex", "InstallDir", null) as string;
 
-                string picPath = String.Format("file://{0}\\mceTapiRex.png", path);
-                return picPath;
+                return String.Format("file://{0}\\mceTapiRex.png", path);
             }
         }
 
@@ -238,7 +234,7 @@ namespace mceTapiRexv2
                 timeout,
                 modal,
                 DialogIconImagePath,
-                delegate(DialogResult dialogResult2)
+                delegate(DialogResult dialogResult)
                 {
                 }
                 );
@@ -305,11 +301,10 @@ namespace mceTapiRexv2
                 // Only one skin is offered, with the stored skin as the choice.
                 Choice ch = new Choice();
 
-                List<string> nums = new List<string>();
-                string tmp = "jsmith";
-                nums.Add(tmp);
+                List<string> skins = new List<string>();
+                skins.Add("jsmith");
 
-                ch.Options = nums;
+                ch.Options = skins;
                 ch.Chosen = currStyle;
 
                 return ch;
@@ -517,14 +512,12 @@ namespace mceTapiRexv2
             {
 
                 DataRow DataRw = dtbl.Rows[0];
-                byte[] file = new byte[0];
-                file = (byte[])DataRw["Picture"];
+                byte[] file = (byte[])DataRw["Picture"];
 
 
-                int UBound = 0;
                 // GetUpperBound(0) is length minus 1. A 1000-byte picture gives 999, so UBound + 1
                 // writes all 1000 bytes.
-                UBound = file.GetUpperBound(0);
+                int UBound = file.GetUpperBound(0);
 
                 // Named after the GUID; getPicturePath returns this same path.
                 string filepath = Path.GetTempPath() + "\\" + guid + ".BMP";
@@ -572,13 +565,12 @@ namespace mceTapiRexv2
                     RDOItems items = oFolder.Items.Restrict("SELECT * FROM Folder WHERE  MessageClass='IPM.Contact' AND EntryID='" + guid.Replace("'", "''") + "'");
                     if (items.Count > 0)
                     {
-                        RDOContactItem oContact = (RDOContactItem)items.Item(1);
-                        return oContact;
+                        return (RDOContactItem)items.Item(1);
                     }
 
 
                 }
-                catch (Exception exc) { Debug.WriteLine(exc.Message.ToString()); ToolsLib.LogStr(exc.Message.ToString()); }
+                catch (Exception exc) { Debug.WriteLine(exc.Message); ToolsLib.LogStr(exc.Message); }
                 return null;
             }
         }
@@ -717,8 +709,7 @@ namespace mceTapiRexv2
             // Null when no contact row has this GUID; only the first row is used.
             if (dtSet.Rows.Count > 0)
             {
-                Contact oOkontakt = new Contact(dtSet.Rows[0], picture);
-                return oOkontakt;
+                return new Contact(dtSet.Rows[0], picture);
             }
             return null;
         }
@@ -731,8 +722,7 @@ namespace mceTapiRexv2
             DataTable dtSet = dSet.Tables[0];
             if (dtSet.Rows.Count > 0)
             {
-                Contact oOkontakt = new Contact(dtSet.Rows[0]);
-                return oOkontakt;
+                return new Contact(dtSet.Rows[0]);
             }
             return null;
         }
@@ -766,8 +756,7 @@ namespace mceTapiRexv2
         {
             User oUser = getSkypeUser(sUserHandle);
             if (oUser == null) return null;
-            Contact oKontakt = new Contact(oUser);
-            return oKontakt;
+            return new Contact(oUser);
         }
 
         public User getSkypeUser(string sUserHandle)

@@ -39,7 +39,7 @@ namespace mceTapiRexv2
 				if (name != "") {
 					return name;
 				} else
-					return id.ToString();
+					return id;
 			}
 			set {name = value;}
 		}

@@ -24,7 +24,7 @@ namespace mceTapiRexv2
         /// <summary>
         /// One shared instance serves every contact for label strings and picture lookups.
         /// </summary>
-        static Application mceTapiRexv2 = new Application();
+        static Application application = new Application();
 
         ///<summary>creates a contact by an outlook contact</summary>
         ///<returns>a contact created by an outlook contact</returns>
@@ -148,7 +148,7 @@ namespace mceTapiRexv2
             addProperty(1627, dr["Voip"].ToString());
             //Picture
 
-            imgPicture = mceTapiRexv2.getPicture(dr[0].ToString());
+            imgPicture = application.getPicture(dr[0].ToString());
         }
 
         ///<summary>creates a contact by a skype contact</summary>
@@ -179,7 +179,7 @@ namespace mceTapiRexv2
             strVoip = sUser.Handle;
             addProperty(839, sUser.Handle, "skype");
             //Picture
-            string sFile = mceTapiRexv2.GetPictureFromSkype(sUser.Handle);
+            string sFile = application.GetPictureFromSkype(sUser.Handle);
             // When no picture file is returned, Picture stays null.
             if (sFile != "")
             {
@@ -194,7 +194,7 @@ namespace mceTapiRexv2
             // looked up by the numeric id as a string.
             if (value != null && value != "")
             {
-                properties.Add(new ContactAttribute(mceTapiRexv2.getResString(resId.ToString()), value, callBy));
+                properties.Add(new ContactAttribute(application.getResString(resId.ToString()), value, callBy));
             }
         }
 
@@ -203,7 +203,7 @@ namespace mceTapiRexv2
         {
             if (value != null && value != "")
             {
-                properties.Add(new ContactAttribute(mceTapiRexv2.getResString(resId.ToString()), value));
+                properties.Add(new ContactAttribute(application.getResString(resId.ToString()), value));
             }
         }
 

@@ -14,7 +14,7 @@ namespace mceTapiRexv2
        
         private List<Group> lstGroup = new List<Group>();
         private short intItemsPerPage = 20;
-        private Application mceTapiRexv2 = new Application();
+        private Application application = new Application();
         connectDB db = new connectDB();
         public Contacts()
         {
@@ -65,7 +65,7 @@ namespace mceTapiRexv2
         {
             // Groups are loaded only when the database is the primary source; otherwise the
             // previous lstGroup is returned unchanged.
-            if (mceTapiRexv2.isDatabasePrimarySource())
+            if (application.isDatabasePrimarySource())
                 loadGroupsFromDatabase();
         }
 
@@ -99,7 +99,7 @@ namespace mceTapiRexv2
                             g.Count = MyReader[0].ToString();
                             // This resource string is also what loadContacts compares CurrentGroup
                             // against to detect the ungrouped entry, so both must use the same id.
-                            g.Name = mceTapiRexv2.getResString("1504", "", "");
+                            g.Name = application.getResString("1504", "", "");
                             lstGroup.Add(g);
                         }
 
@@ -145,7 +145,7 @@ namespace mceTapiRexv2
             String SQLStmt = "SELECT * FROM  Contacts WHERE "+GroupBy+"=? ORDER BY "+GroupBy+" DESC";
             // The ungrouped entry has no real column value, so it is matched with an empty-string
             // literal or NULL instead of a parameter.
-            bool blnUngrouped = CurrentGroup == mceTapiRexv2.getResString("1504", "", "");
+            bool blnUngrouped = CurrentGroup == application.getResString("1504", "", "");
             if (blnUngrouped) 
                 SQLStmt = "SELECT * FROM  Contacts WHERE " + GroupBy + "='' OR " + GroupBy + " IS NULL ORDER BY LastName DESC";
 

@@ -84,7 +84,6 @@ namespace mceTapiRexv2
         private string buildGroupCondition()
         {
             List<string> lstBuildCondition = new List<string>();
-            string strCondition = "";
             if (sFilter != null && sFilter != "")
             {
                 List<string> lstProperties = new List<string>();
@@ -453,8 +452,8 @@ namespace mceTapiRexv2
                     // The rows skipped before this page are added back: 45 matches at 20 per page give
                     // Ceiling(2.25) - 1, so maxPage = 2, the last page.
                     int intCounter = int.Parse(dataRow["intCounter"].ToString()) + intSkip;
-                    double percentages = (double)intCounter / intPP;
-                    maxPage = (int)Math.Ceiling(percentages) - 1;
+                    double pages = (double)intCounter / intPP;
+                    maxPage = (int)Math.Ceiling(pages) - 1;
                     FirePropertyChanged("hasNextPage");
                     FirePropertyChanged("hasPrevPage");
                     bMaxPage = true;
@@ -489,7 +488,6 @@ namespace mceTapiRexv2
 
             // Outlook paging works by item index below, so the condition is built without an
             // offset.
-            string strNewCondition = buildCondition(0);
             string strSQL;
             if (GroupBy != null && GroupBy != "")
                 strSQL = "SELECT  *  FROM  Folder " + buildCondition(0) + " ORDER BY LastName ASC";
@@ -498,23 +496,23 @@ namespace mceTapiRexv2
   
             // Only contact items are used: the folder is restricted to IPM.Contact first, then the
             // keyword and group filter is applied.
-            RDOItems contacts1 = contactFolder.Items.Restrict("SELECT * FROM Folder WHERE MessageClass='IPM.Contact'");
+            RDOItems contactItems = contactFolder.Items.Restrict("SELECT * FROM Folder WHERE MessageClass='IPM.Contact'");
 
-            RDOItems contacts = contacts1.Restrict(strSQL.Replace("WHERE", "WHERE MessageClass='IPM.Contact' AND "));
+            RDOItems contacts = contactItems.Restrict(strSQL.Replace("WHERE", "WHERE MessageClass='IPM.Contact' AND "));
 
             // Reads at most intPP items, starting after intSkip. Page 2 at 20 per page reads items
             // 41–60. A null item ends the page early.
             for (int i = 1; ((i <= Math.Min(intPP,contacts.Count)));  i++)
             {
                     RDOContactItem rdoContact =(RDOContactItem)contacts.Item(i+intSkip);
-                    if (rdoContact != null) lstContacts.Add(new Contact(rdoContact, (Microsoft.MediaCenter.UI.Image)null));
+                    if (rdoContact != null) lstContacts.Add(new Contact(rdoContact, null));
                     else break;
             }
 
             // maxPage is the zero-based last page. For example, 45 items at 20 per page gives
             // Ceiling(2.25) - 1 = 2.
-            double percentages = (double)contacts.Count / (double)intPP;
-            maxPage = (int)Math.Ceiling(percentages) - 1;
+            double pages = (double)contacts.Count / intPP;
+            maxPage = (int)Math.Ceiling(pages) - 1;
             FirePropertyChanged("hasNextPage");
             FirePropertyChanged("hasPrevPage");
             FirePropertyChanged("ContactList");
@@ -558,12 +556,12 @@ namespace mceTapiRexv2
 
         public bool hasPrevPage()
         {
-            return currPage > 0 ? true : false;
+            return currPage > 0;
         }
 
         public bool hasNextPage()
         {
-            return (currPage < maxPage) ? true : false;
+            return (currPage < maxPage);
         }
 
         /// <summary>

@@ -11,7 +11,7 @@ namespace mceTapiRexv2
         /// <summary>
         /// One instance is shared by all menu items and used only for navigation.
         /// </summary>
-        static Application mceTapiRexv2 = new Application();
+        static Application application = new Application();
         string resId;
         Image img;
         string page;
@@ -57,7 +57,7 @@ namespace mceTapiRexv2
         public void Navigate()
         {
             // The page string must be a name GoToPage knows, such as "Calls" or "Search".
-            mceTapiRexv2.GoToPage(page);
+            application.GoToPage(page);
         }
     }
 }

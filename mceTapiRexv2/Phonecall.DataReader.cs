@@ -15,7 +15,7 @@ namespace mceTapiRexv2
         /// <summary>
         /// Built without a host; navigation and dialogs go through the shared instance.
         /// </summary>
-        private static Application mceTapiRexv2 = new Application();
+        private static Application application = new Application();
 
         public Phonecall(OleDbDataReader dr)
         {
@@ -30,7 +30,7 @@ namespace mceTapiRexv2
 
                 TimeSpan? diff = dtTo - dtFrom;
                 // String 866 is a template whose "%s" gets the elapsed time.
-                dtCallDuration = mceTapiRexv2.getResString("866", diff.ToString(), "");
+                dtCallDuration = application.getResString("866", diff.ToString(), "");
             }
             
             // Column 3 is the caller name, 2 the caller id and 9 the caller GUID; the called side

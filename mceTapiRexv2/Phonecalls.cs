@@ -42,7 +42,7 @@ namespace mceTapiRexv2
     /// </summary>
     public class Phonecalls : ModelItem
     {
-        private static Application mceTapiRexv2 = new Application();        
+        private static Application application = new Application();        
 
         List<Phonecall> lstPhonecalls = new List<Phonecall>();
 
@@ -75,11 +75,11 @@ namespace mceTapiRexv2
         private void loadCalls()
         {
             string sTop = "";
-            if (mceTapiRexv2.itemsPP != "all")
-                sTop = " TOP " + mceTapiRexv2.itemsPP;
+            if (application.itemsPP != "all")
+                sTop = " TOP " + application.itemsPP;
 
             int iItemsPP;
-            if (!int.TryParse(mceTapiRexv2.itemsPP, out iItemsPP))
+            if (!int.TryParse(application.itemsPP, out iItemsPP))
                 iItemsPP = 0;
 
             // Number of calls on earlier pages; with "all" it is 0, so every call is shown on one
@@ -112,10 +112,10 @@ namespace mceTapiRexv2
 
                     if (iItemsPP > 0)
                     {
-                        double iMaxPage = (double)iTotalCount / (double)iItemsPP;
+                        double pages = (double)iTotalCount / iItemsPP;
                         // Pages are numbered from 0: 45 calls at 20 per page gives ceil(2.25) - 1
                         // = 2.
-                        maxPage = (int)Math.Ceiling(iMaxPage) - 1;
+                        maxPage = (int)Math.Ceiling(pages) - 1;
                     }
 
                     bFirstRun = true;

@@ -34,9 +34,7 @@ namespace mceTapiRexv2.Utils
         {
             // con is assigned only after Open succeeds, so a failed open leaves the previous
             // connection in place.
-            OleDbConnection conTemp = null;
-
-            conTemp = new OleDbConnection(strConnection);
+            OleDbConnection conTemp = new OleDbConnection(strConnection);
             conTemp.Open();
 
             con = conTemp;
@@ -49,8 +47,7 @@ namespace mceTapiRexv2.Utils
             DataSet myData = new DataSet();
             OleDbDataAdapter dataAdapter = new OleDbDataAdapter();
             OleDbCommandBuilder cb = new OleDbCommandBuilder(dataAdapter);
-            OleDbCommand cm;
-            cm = new OleDbCommand(query, con);
+            OleDbCommand cm = new OleDbCommand(query, con);
             dataAdapter.SelectCommand = cm;
             
 
