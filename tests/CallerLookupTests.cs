@@ -7,7 +7,7 @@ using Xunit;
 
 namespace mceTapiRexv2.Tests
 {
-    /// <summary>Job 5 (finding a call's party in the contacts) and job 11 on Skype's side.</summary>
+    /// <summary>Finding a call's party in the contacts, and pictures on Skype's side.</summary>
     public class CallerLookupTests
     {
         static readonly string Handle = "anna.skype" + System.Diagnostics.Process.GetCurrentProcess().Id;

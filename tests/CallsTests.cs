@@ -5,7 +5,7 @@ using Xunit;
 
 namespace mceTapiRexv2.Tests
 {
-    /// <summary>Job 3: the call history from data.mdb, and the calls that job 4 looks up.</summary>
+    /// <summary>The call history from data.mdb, and the calls that an incoming call looks up.</summary>
     public class CallsTests
     {
         static readonly DateTime Start = new DateTime(2026, 11, 1, 9, 0, 0);

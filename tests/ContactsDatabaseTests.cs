@@ -5,7 +5,7 @@ using Xunit;
 
 namespace mceTapiRexv2.Tests
 {
-    /// <summary>Jobs 6, 7 and 11 with the database as primary source.</summary>
+    /// <summary>Contacts, groups and pictures with the database as primary source.</summary>
     public class ContactsDatabaseTests
     {
         /// <summary>Contacts L01..Lcount (last names), companies by turns Acme, Bolt, none (NULL), none ('').</summary>

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace mceTapiRexv2.Tests
 {
-    /// <summary>Job 13: the protocol log in TapiRex's install folder.</summary>
+    /// <summary>The protocol log in TapiRex's install folder.</summary>
     public class LogTests
     {
         [Fact]

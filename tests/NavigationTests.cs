@@ -6,7 +6,7 @@ using Xunit;
 
 namespace mceTapiRexv2.Tests
 {
-    /// <summary>Job 12: dialogs and navigation helpers of the application that Plugin made.</summary>
+    /// <summary>Dialogs and navigation helpers of the application that Plugin made.</summary>
     public class NavigationTests
     {
         const string Pages = "Page: resx://mceTapiRexv2/mceTapiRexv2.Resources/";

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace mceTapiRexv2.Tests
 {
-    /// <summary>Jobs 6, 7 and 11 with Outlook (through Redemption) as primary source.</summary>
+    /// <summary>Contacts, groups and pictures with Outlook (through Redemption) as primary source.</summary>
     public class OutlookTests
     {
         public static RDOItems Folder()

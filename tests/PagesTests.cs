@@ -4,7 +4,7 @@ using Xunit;
 
 namespace mceTapiRexv2.Tests
 {
-    /// <summary>Job 2 (the main menu) and job 14 (every page opens from the add-in's resources).</summary>
+    /// <summary>The main menu, and every page opening from the add-in's resources.</summary>
     public class PagesTests
     {
         const string Pages = "Page: resx://mceTapiRexv2/mceTapiRexv2.Resources/";

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace mceTapiRexv2.Tests
 {
-    /// <summary>Job 9: the two settings, kept in data.mdb's Options.</summary>
+    /// <summary>The two settings, kept in data.mdb's Options.</summary>
     public class SettingsTests
     {
         [Fact]

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace mceTapiRexv2.Tests
 {
-    /// <summary>Job 1: the host launches the add-in's entry points.</summary>
+    /// <summary>The host launches the add-in's entry points.</summary>
     public class StartTests
     {
         const string Pages = "Page: resx://mceTapiRexv2/mceTapiRexv2.Resources/";

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace mceTapiRexv2.Tests
 {
-    /// <summary>Job 10: strings of langdata.mdb in the add-in's language column.</summary>
+    /// <summary>Strings of langdata.mdb in the add-in's language column.</summary>
     public class StringsTests
     {
         [Fact]

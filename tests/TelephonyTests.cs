@@ -6,7 +6,7 @@ using Xunit;
 
 namespace mceTapiRexv2.Tests
 {
-    /// <summary>Job 4 (an incoming call) and job 8 (dialling a contact) through TapiRex's stand-in.</summary>
+    /// <summary>An incoming call, and dialling a contact, through TapiRex's stand-in.</summary>
     public class TelephonyTests
     {
         static TapiRex.ApplicationClass TapiRexApp
